@@ -68,8 +68,8 @@ public class ButtonTriggerHandler : MonoBehaviour
                 {
                     
                     // Only the first state seen is stored, so a second crate entering flips the
-                    // objects again but the revert still returns renderers to their state before
-                    // any press.
+                    // objects again but the revert still returns renderers and colliders to their
+                    // state before any press.
                     if (!originalStates.ContainsKey(obj))
                     {
                         originalStates[obj] = spriteRenderer.enabled;
@@ -99,8 +99,8 @@ public class ButtonTriggerHandler : MonoBehaviour
 
     
     /// <summary>
-    /// Renderers go back to their stored state, but colliders are flipped once more rather than
-    /// restored, so after two enters and one exit the colliders and renderers can disagree.
+    /// Renderers and colliders go back to the stored state from before the first press, so they
+    /// agree again after any number of enters.
     /// </summary>
     private void RevertInvisObjects()
     {
@@ -121,7 +121,7 @@ public class ButtonTriggerHandler : MonoBehaviour
                 spriteRenderer.enabled = originalState;
 
                 
-                collider.enabled = !collider.enabled;
+                collider.enabled = originalState;
 
                 
                 Debug.Log("Reverted GameObject: " + obj.name);

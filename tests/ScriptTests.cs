@@ -27,6 +27,35 @@ public class ScriptTests
         return obj;
     }
 
+    /// <summary>A button pad with its handler, and a hidden invisBridge.</summary>
+    static (ButtonTriggerHandler, GameObject) Button()
+    {
+        var pad = Box("Button", "Untagged", 0f, 0f);
+        pad.GetComponent<BoxCollider2D>().isTrigger = true;
+        var button = pad.AddComponent<ButtonTriggerHandler>();
+        button.buttonSpriteRenderer = pad.AddComponent<SpriteRenderer>();
+        button.defaultSprite = new Sprite();
+        button.pressedSprite = new Sprite();
+        var bridge = Box("invisBridge", "Untagged", 5f, 5f);
+        bridge.AddComponent<SpriteRenderer>().enabled = false;
+        bridge.GetComponent<BoxCollider2D>().enabled = false;
+        return (button, bridge);
+    }
+
+    [Fact]
+    public void FirstOfTwoCratesLeavingRestoresRendererAndCollider()
+    {
+        var (_, bridge) = Button();
+        var first = Box("crate", "crate", 0f, 1f, true);
+        Engine.Frame();
+        Box("crate", "crate", 0f, -1f, true);
+        Engine.Frame();
+        first.transform.position = new Vector3(-5f, 5f);
+        Engine.Frame();
+        Assert.False(bridge.GetComponent<SpriteRenderer>().enabled);
+        Assert.False(bridge.GetComponent<BoxCollider2D>().enabled);
+    }
+
     [Fact]
     public void CameraKeepsItsOffsetAndOTogglesTheOverview()
     {
