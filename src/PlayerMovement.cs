@@ -26,8 +26,8 @@ public class PlayerMovement : MonoBehaviour
         // the opposite way to everything else.
         rb.gravityScale = gravityInverted ? invertedGravity : normalGravity;
 
-        GameObject[] invisObjects = FindObjectsOfType<GameObject>();
-        foreach (GameObject obj in invisObjects)
+        GameObject[] allGameObjects = FindObjectsOfType<GameObject>();
+        foreach (GameObject obj in allGameObjects)
         {
             if (obj.name.StartsWith("reverse"))
             {
