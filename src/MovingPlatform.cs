@@ -71,7 +71,7 @@ public class MovingPlatform : MonoBehaviour
             
             if ((obj.CompareTag("Player") || obj.CompareTag("crate")) && obj.IsTouching(platformCollider))
             {
-                obj.transform.position += (deltaPosition); 
+                obj.transform.position += deltaPosition; 
             }
         }
 
